@@ -49,7 +49,7 @@ public class GameSceneManager : MonoBehaviour
             if (vsAiButton != null)
             {
                 vsAiButton.onClick.AddListener(() => {
-                    GameModeManager.gameMode = 1;
+                    GameModeManager.gameMode = GameMode.PlayerVsComputer;
                     LoadGameplay();
                 });
             }
