@@ -120,15 +120,7 @@ namespace UnityEngine
         public void ResetTrigger(string name) => triggers.Remove(name);
         public bool GetBool(string name) => triggers.Contains(name);
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
         public void Play(string stateName) => state = stateName;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
-    }
-
-    public struct AnimatorStateInfo
-    {
-        internal string state;
-        public bool IsName(string name) => state == name;
     }
 
     public class CanvasGroup : Behaviour

@@ -31,8 +31,8 @@ namespace UnityEngine.UI
     public class Image : MonoBehaviour
     {
         public enum Type { Simple, Filled }
-        public enum FillMethod { Horizontal, Vertical }
-        public enum OriginHorizontal { Left, Right }
+        public enum FillMethod { Horizontal }
+        public enum OriginHorizontal { Left }
 
         public Sprite sprite;
         public Color color = Color.white;
