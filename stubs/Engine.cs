@@ -49,7 +49,7 @@ namespace UnityEngine
             AudioListener.pause = false;
             QuitRequested = false;
             pendingScene = null;
-            Input.EndFrame();
+            Input.Clear();
         }
 
         /// <summary>The scene's object of that name, active or not.</summary>

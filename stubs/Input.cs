@@ -38,6 +38,12 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
         }
+
+        internal static void Clear()
+        {
+            held.Clear();
+            EndFrame();
+        }
     }
 }
 

@@ -50,10 +50,11 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
         {
-            if (ignore) ignored.Add((a, b));
-            else ignored.Remove((a, b));
-            if (ignore) ignored.Add((b, a));
-            else ignored.Remove((b, a));
+            foreach (var pair in new[] { (a, b), (b, a) })
+            {
+                if (ignore) ignored.Add(pair);
+                else ignored.Remove(pair);
+            }
         }
 
         internal static void Clear()
