@@ -72,10 +72,10 @@ namespace UnityEngine
             foreach (var b in LiveBehaviours()) if (!b.started && Live(b)) { b.started = true; Send(b, "Start"); }
             for (physicsClock += Time.deltaTime; physicsClock > FrameTime / 2; physicsClock -= FrameTime)
             {
-                foreach (var b in LiveBehaviours()) if (b.started && Live(b)) Send(b, "FixedUpdate");
+                SendStarted("FixedUpdate");
                 Physics2D.Step(FrameTime);
             }
-            foreach (var b in LiveBehaviours()) if (b.started && Live(b)) Send(b, "Update");
+            SendStarted("Update");
             foreach (var r in routines.ToList())
             {
                 if (!r.owner) routines.Remove(r);
@@ -91,6 +91,12 @@ namespace UnityEngine
             foreach (var o in destroyQueue.ToList()) DestroyNow(o);
             destroyQueue.Clear();
             if (pendingScene != null) Load();
+        }
+
+        /// <summary>Sends a message to every started behaviour that is still live when its turn comes.</summary>
+        private static void SendStarted(string message)
+        {
+            foreach (var b in LiveBehaviours()) if (b.started && Live(b)) Send(b, message);
         }
 
         private static void Load()

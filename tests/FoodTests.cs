@@ -22,19 +22,21 @@ public class FoodTests : SceneTest
         Run("wait 0.02");
     }
 
-    private static int FoodCount() => Clones("Food1").Length + Clones("Food2").Length;
+    /// <summary>The spawned food in the scene, of either tag.</summary>
+    private static Rigidbody2D[] Foods() =>
+        Object.FindObjectsByType<Rigidbody2D>(FindObjectsSortMode.None).Where(rb => rb.name.StartsWith("Food")).ToArray();
 
     [Fact]
     public void FoodSpawnsEveryJedaSecondsAtTheSpawner()
     {
         Run("load game3_gameplay", "wait 0.7");
-        Assert.Equal(0, FoodCount());
+        Assert.Equal(0, Foods().Length);
         Run("wait 0.2");
-        Vector2 food = Clones("Food1").Concat(Clones("Food2")).Single().transform.position;
+        Vector2 food = Foods().Single().transform.position;
         Assert.Equal(-2.17f, food.y, 3);
         Assert.InRange(food.x, 7.3f, 8f);
         Run("wait 0.8");
-        Assert.Equal(2, FoodCount());
+        Assert.Equal(2, Foods().Length);
     }
 
     [Fact]
@@ -133,12 +135,12 @@ public class FoodTests : SceneTest
     public void BoundaryDestroysFoodThatNobodyAte()
     {
         Run("load game3_gameplay", "wait 1");
-        Rigidbody2D first = Clones("Food1").Concat(Clones("Food2")).Single();
+        Rigidbody2D first = Foods().Single();
         Run("wait 4.3");
         Assert.True(first != null);
         Run("wait 0.5");
         Assert.True(first == null);
-        Assert.All(Clones("Food1").Concat(Clones("Food2")), food => Assert.True(food.transform.position.x > -6.3f));
+        Assert.All(Foods(), food => Assert.True(food.transform.position.x > -6.3f));
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -31,7 +30,4 @@ public abstract class SceneTest
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
 
     protected static string TextOf(string name) => Get<Text>(name).text;
-
-    protected static Rigidbody2D[] Clones(string prefab) =>
-        Object.FindObjectsByType<Rigidbody2D>(FindObjectsSortMode.None).Where(rb => rb.name == prefab + "(Clone)").ToArray();
 }
