@@ -223,7 +223,7 @@ public class AIController : MonoBehaviour
             
             // Position behind the ball (away from target)
             desiredX = ballPosition.x - (ballToTarget.normalized.x * 1.5f);
-            desiredY = Mathf.Clamp(ballPosition.y - 1.0f, minY, maxY);
+            desiredY = Mathf.Clamp(ballPosition.y - (Mathf.Sign(ballToTarget.y) * 1.0f), minY, maxY);
         }
 
         targetPosition = new Vector2(

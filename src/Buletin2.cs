@@ -37,6 +37,7 @@ public class SlideManager : MonoBehaviour
 
     public void NextProfile()
     {
+        if (profiles.Length == 0) return;
         // Tambah index dan tampilkan profil berikutnya
         currentIndex = (currentIndex + 1) % profiles.Length;
         UpdateProfile(currentIndex);
@@ -48,6 +49,7 @@ public class SlideManager : MonoBehaviour
     /// </summary>
     public void PreviousProfile()
     {
+        if (profiles.Length == 0) return;
         // Kurangi index dan tampilkan profil sebelumnya
         currentIndex = (currentIndex - 1 + profiles.Length) % profiles.Length;
         UpdateProfile(currentIndex);

@@ -462,6 +462,8 @@ public class Gameplay : MonoBehaviour
     /// </summary>
     public void OnRematchClicked()
     {
+        // A hit's pending relaunch must not run into the new match
+        StopAllCoroutines();
         // Reset isDestroyed state for all buildings
         for (int i = 0; i < building1Destroyed.Length; i++) building1Destroyed[i] = false;
         for (int i = 0; i < building2Destroyed.Length; i++) building2Destroyed[i] = false;

@@ -75,6 +75,7 @@ public class Test : MonoBehaviour
     void Update()
     {
         DetectSwipe();
+        if (Keyboard.current == null) return;
 
         // Buka buku dengan tombol 'O'
         if (Keyboard.current.oKey.wasPressedThisFrame)
@@ -93,8 +94,7 @@ public class Test : MonoBehaviour
             PreviousPage();
         }
 
-        // Closing is not blocked by isChangingPage, so it can run while a page turn is still
-        // pending.
+        // Closing is not blocked by isChangingPage; it cancels a page turn that is still pending.
         if (Keyboard.current.cKey.wasPressedThisFrame && isBookOpen)
         {
             CloseBook();
@@ -238,6 +238,9 @@ public class Test : MonoBehaviour
         {
             // Cleared at once so swipes and keys act on a closed book during the close animation.
             isBookOpen = false;
+            // A pending open or page turn would show the page UI on the closed book.
+            StopAllCoroutines();
+            isChangingPage = false;
             StartCoroutine(HandleAfterClose());
             bookAnimator.SetTrigger("Close");
             AudioCover.Play();
@@ -250,9 +253,9 @@ public class Test : MonoBehaviour
 
         yield return new WaitForSeconds(tutupDelay);
 
-        if (endslide != null)
+        if (endslide != null && !isBookOpen)
         {
-            // Fades over 1.5 s, and only if endslide has a CanvasGroup.
+            // Fades over 1.5 s, and only if endslide has a CanvasGroup and the book stayed closed.
             StartCoroutine(FadeIn(endslide, 1.5f)); 
         }
     }

@@ -79,7 +79,7 @@ namespace UnityEngine
             foreach (var r in routines.ToList())
             {
                 if (!r.owner) routines.Remove(r);
-                else if (r.frame < frame && clock >= r.resumeAt - 1e-6) Step(r);
+                else if (routines.Contains(r) && r.frame < frame && clock >= r.resumeAt - 1e-6) Step(r);
             }
             foreach (var i in invokes.Where(i => clock >= i.at - 1e-6).ToList())
             {
@@ -212,6 +212,8 @@ namespace UnityEngine
             routines.Add(r);
             Step(r);
         }
+
+        internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
 
         private static void Step(Routine r)
         {

@@ -97,6 +97,8 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
+
         /// <summary>Calls the named method, private ones too, after delay seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.clock + time));
     }

@@ -54,6 +54,19 @@ public class BookTests : SceneTest
     }
 
     [Fact]
+    public void ClosingCancelsAPendingOpenOrTurnAndReopeningCancelsTheEndSlide()
+    {
+        Run("load book_pages", "key O", "wait 0.2", "key C", "wait 1.5");
+        Assert.False(Find("NamaText").activeSelf);
+        Run("load book_pages", "key O", "wait 1.2", "key N", "key C", "wait 0.6");
+        Assert.False(Find("NamaText").activeSelf);
+        Run("key O", "wait 1.2", "key N", "wait 0.5");
+        Assert.Equal(("Halaman 2", " 3", " 4"), Page());
+        Run("wait 2");
+        Assert.False(Find("Endslide").activeSelf);
+    }
+
+    [Fact]
     public void EndSlideShowsOnCall()
     {
         Run("load book_pages");

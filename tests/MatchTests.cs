@@ -89,6 +89,17 @@ public class MatchTests : SceneTest
     }
 
     [Fact]
+    public void RDuringTheHitPauseLeavesNoPendingRelaunchInTheNewMatch()
+    {
+        Load();
+        Hit("Tower1");
+        Run("key R", "wait 1.1");
+        Place(new Vector2(-2, 2), Vector2.zero);
+        Run("wait 0.5");
+        Assert.Equal(new Vector2(-2, 2), (Vector2)Find("Ball").transform.position);
+    }
+
+    [Fact]
     public void RoundTimerCountsDownAndRelaunchesTheBallFromItsStart()
     {
         Load();
@@ -167,6 +178,17 @@ public class MatchTests : SceneTest
         {
             Console.SetOut(console);
         }
+    }
+
+    [Fact]
+    public void AiPositionsOnTheFarSideOfTheBallFromItsTarget()
+    {
+        GameModeManager.gameMode = GameMode.PlayerVsComputer;
+        Load();
+        // The target, House2 at y 0, lies below the ball, so the AI takes position above the ball.
+        Place(new Vector2(-3, 0.4f), Vector2.zero);
+        Run("wait 1.5");
+        Assert.True(Find("Goblin").transform.position.y > 0.4f);
     }
 
     [Fact]
