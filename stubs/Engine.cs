@@ -79,7 +79,7 @@ namespace UnityEngine
             foreach (var r in routines.ToList())
             {
                 if (!r.owner) routines.Remove(r);
-                else if (routines.Contains(r) && r.frame < frame && clock >= r.resumeAt - 1e-6) Step(r);
+                else if (r.frame < frame && clock >= r.resumeAt - 1e-6) Step(r);
             }
             foreach (var i in invokes.Where(i => clock >= i.at - 1e-6).ToList())
             {
