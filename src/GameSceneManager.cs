@@ -41,7 +41,7 @@ public class GameSceneManager : MonoBehaviour
                 coopButton.onClick.AddListener(() => {
                     // The mode is set on static state before the scene loads, so the value carries
                     // into the gameplay scene.
-                    GameModeManager.gameMode = 0;
+                    GameModeManager.gameMode = GameMode.PlayerVsPlayer;
                     LoadGameplay();
                 });
             }
