@@ -33,15 +33,15 @@ public class hoki : MonoBehaviour
         if (collision.gameObject == ball)
         {
             // Get the Animator component from this object's own collider (otherCollider)
-            Animator otherCollider = collision.otherCollider.gameObject.GetComponent<Animator>();
+            Animator ownAnimator = collision.otherCollider.gameObject.GetComponent<Animator>();
 
             // Jika komponen Animator ditemukan
             // If the Animator component is found
-            if (otherCollider != null)
+            if (ownAnimator != null)
             {
                 // Trigger animasi dengan nama "attackTrigger"
                 // Trigger animation with the name "attackTrigger"
-                otherCollider.SetTrigger("attackTrigger");
+                ownAnimator.SetTrigger("attackTrigger");
             }
 
             // Jika komponen Animator bola ditemukan
