@@ -314,8 +314,8 @@ public class Gameplay : MonoBehaviour
         if (timeText)
         {
             // Rounding up shows 30 until a full second has passed. For example t = 0.2 shows "01".
-            int digits = Mathf.CeilToInt(t);
-            timeText.text = digits.ToString("00");
+            int seconds = Mathf.CeilToInt(t);
+            timeText.text = seconds.ToString("00");
         }
     }
 
