@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 23 to 27 and 29: the books, the profile slides, the dropdown sample and quitting.</summary>
+/// <summary>The books, the profile slides, the dropdown sample and quitting.</summary>
 public class BookTests : SceneTest
 {
     private static (string, string, string) Page() => (TextOf("NamaText"), TextOf("PageText2"), TextOf("PageText"));

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 17 to 22: the food game, its result scene and the health bar.</summary>
+/// <summary>The food game, its result scene and the health bar.</summary>
 public class FoodTests : SceneTest
 {
     /// <summary>Leaves the spawner only the food of that tag.</summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5 to 16: the ball match, its panels, pause, music and the computer opponent.</summary>
+/// <summary>The ball match, its panels, pause, music and the computer opponent.</summary>
 public class MatchTests : SceneTest
 {
     /// <summary>Loads the match and waits for the ball's launch.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4 and 28: the match's menus and the scene button.</summary>
+/// <summary>The match's menus and the scene button.</summary>
 public class MenuTests : SceneTest
 {
     [Fact]
